@@ -1,0 +1,33 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace FendaVia.Renrivan;
+
+public class Attributes : Dictionary<string, object>
+{
+	public TAttribute GetValue<TAttribute>(string name)
+	{
+		ValidationHelper.IsNotNullOrWhiteSpace(name, null);
+
+		// A missing key throws KeyNotFoundException; a value of the wrong type throws
+		// InvalidOperationException.
+		if (!this.ContainsKey(name))
+		{
+			throw new KeyNotFoundException("The attribute '" + name + " was not found");
+		}
+
+		object o = this[name];
+		// A null stored value fails the type test and so is rejected as well.
+		if (!(o is TAttribute))
+		{
+			throw new InvalidOperationException($"The attribute '{name}' of type {o?.GetType()} cannot be cast to type '{typeof(TAttribute)}'");
+		}
+
+		return (TAttribute)o;
+	}
+
+	public bool HasAttribute(string name)
+	{
+		ValidationHelper.IsNotNullOrWhiteSpace(name);
+		return this.ContainsKey(name);
+	}
+}
