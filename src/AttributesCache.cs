@@ -2,6 +2,7 @@ using System.Collections.Concurrent;
 using System.ComponentModel.DataAnnotations;
 using System.Reflection;
 using System.Resources;
+using FendaVia.Renrivan.DataAnnotations;
 
 namespace FendaVia.Renrivan;
 

@@ -6,7 +6,6 @@ namespace FendaVia.Renrivan
     using System.Linq.Expressions;
     using System.Reflection;
     using System.Resources;
-    using FendaVia.Renrivan.Properties;
     using System.Diagnostics.Contracts;
     using System.Runtime.Serialization;
 

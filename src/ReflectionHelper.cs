@@ -80,9 +80,9 @@ namespace FendaVia.Renrivan
                        {
                            // The table is keyed by short assembly name, so a request carrying
                            // version or culture matches on name alone.
-                           return assembliesNames.Value.ContainsKey(assemblyName.FullName) == false
+                           return assembliesNames.Value.ContainsKey(assemblyName.Name) == false
                                       ? null
-                                      : assembliesNames.Value[assemblyName.FullName];
+                                      : assembliesNames.Value[assemblyName.Name];
                        };
             }
 
@@ -382,6 +382,11 @@ namespace FendaVia.Renrivan
         #endregion Methods
 
         #region Private Methods
+
+        private static T GetDefaultValueGeneric<T>()
+        {
+            return default(T);
+        }
 
         private static PropertyInfo GetProperty(LambdaExpression property)
         {

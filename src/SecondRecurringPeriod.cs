@@ -2,7 +2,6 @@ namespace FendaVia.Renrivan;
 
 using System;
 
-using FendaVia.Renrivan.Resources;
 
 /// <summary>
 /// The SecondRecurringPeriod is an recurring period that occurs each specified seconds.

@@ -67,7 +67,7 @@ namespace FendaVia.Renrivan
         {
             // Compares references only, so two distinct instances with equal content fail this
             // check.
-            Contract.Requires<ArgumentException>(ReferenceEquals(a, b));
+            ContractReboot.Requires<ArgumentException>(ReferenceEquals(a, b));
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace FendaVia.Renrivan
         public static void AreNotSame<T>(T a, T b)
             where T : class
         {
-            Contract.Requires<ArgumentException>(!ReferenceEquals(a, b));
+            ContractReboot.Requires<ArgumentException>(!ReferenceEquals(a, b));
         }
 
         /// <summary>

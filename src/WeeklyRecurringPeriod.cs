@@ -2,7 +2,6 @@ namespace FendaVia.Renrivan;
 
 using System;
 
-using FendaVia.Renrivan.Resources;
 
 /// <summary>
 /// The WeeklyRecurringPeriod is an recurring period that occurs each specified days of the week at specified offsets in every fixed weeks.
