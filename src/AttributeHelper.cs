@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
 using System.Linq.Expressions;
 using System.Reflection;
 using System.Runtime.Serialization;
@@ -39,5 +40,30 @@ public static class AttributeHelper
 		ValidationHelper.IsNotNull(property);
 
 		return GetDisplayName(ReflectionHelper.GetProperty(property));
+	}
+
+	/// <summary>
+	/// Gets the display value of an enumeration member: its localizable enumeration member display name,
+	/// else its Display name, else its name.
+	/// </summary>
+	public static LocalizableString GetDisplayValue(this Enum value)
+	{
+		ValidationHelper.IsNotNull(value);
+
+		var name = value.ToString();
+		var field = value.GetType().GetField(name);
+		if (field == null)
+		{
+			return LocalizableString.FromString(name);
+		}
+
+		var localizableAttribute = AttributesCache.Get<LocalizableEnumMemberDisplayNameAttribute>(field, false);
+		if (localizableAttribute != null)
+		{
+			return localizableAttribute.LocalizableDisplayName;
+		}
+
+		var displayAttribute = AttributesCache.Get<DisplayAttribute>(field, false);
+		return LocalizableString.FromString(displayAttribute?.GetName() ?? name);
 	}
 }
