@@ -93,7 +93,9 @@ namespace FendaVia.Renrivan.Collections
 				if (pair.Key < previousTime)
 					isListOrdered = false;
 
-				if (isListOrdered)
+				// A time repeating the previous one goes through Add, which puts its value in
+				// the bucket already appended for that time.
+				if (isListOrdered && (this.values.Count == 0 || pair.Key != previousTime))
 				{
 					// Pour des raisons d'optimisation on tenant compte si la liste 
 					// est dèjà ordonner.
