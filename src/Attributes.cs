@@ -1,7 +1,10 @@
 using System.ComponentModel.DataAnnotations;
+using System.Text.Json.Serialization;
+using FendaVia.Renrivan.Json;
 
 namespace FendaVia.Renrivan;
 
+[JsonConverter(typeof(AttributesJsonConverter))]
 public class Attributes : Dictionary<string, object>
 {
 	public TAttribute GetValue<TAttribute>(string name)

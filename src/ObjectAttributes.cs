@@ -3,6 +3,7 @@ using FendaVia.Renrivan.Json;
 
 namespace FendaVia.Renrivan;
 
+[JsonConverter(typeof(ObjectAttributesJsonConverter))]
 public class ObjectAttributes : SimpleAttributes
 {
 	/// <summary>

@@ -948,14 +948,12 @@ namespace FendaVia.Renrivan.Data.Text
         {
             if (i < 0)
             {
-                // The exception carries FieldCount as its actual value, which is -1 before any
-                // header or row.
-                throw new ArgumentOutOfRangeException(nameof(i), this.FieldCount, StringHelper.FormatCurrentCulture(TextDataReaderResources.InvalidColumnOrdinal, i));
+                throw new ArgumentOutOfRangeException(nameof(i), i, StringHelper.FormatCurrentCulture(TextDataReaderResources.InvalidColumnOrdinal, i));
             }
 
             if (i >= this.FieldCount)
             {
-                throw new ArgumentOutOfRangeException(nameof(i), this.FieldCount, StringHelper.FormatCurrentCulture(TextDataReaderResources.InvalidColumnOrdinal, i));
+                throw new ArgumentOutOfRangeException(nameof(i), i, StringHelper.FormatCurrentCulture(TextDataReaderResources.InvalidColumnOrdinal, i));
             }
         }
 

@@ -1,5 +1,7 @@
 namespace FendaVia.Renrivan.Graphs.Dgml
 {
+    using System.Xml;
+
     /// <summary>
     /// Represents a directed graph using a flexible extensible markup model.
     /// </summary>
@@ -132,6 +134,95 @@ namespace FendaVia.Renrivan.Graphs.Dgml
         public DgmlCategory ContainsCategory
         {
             get { return this.containsCategory; }
+        }
+
+        /// <summary>
+        /// Writes the graph as a DGML document.
+        /// </summary>
+        /// <param name="writer">The XML writer.</param>
+        public void WriteTo(XmlWriter writer)
+        {
+            ValidationHelper.IsNotNull(writer, "writer");
+
+            writer.WriteStartElement(DgmlConstants.DirectedGraphElement);
+
+            writer.WriteStartElement(DgmlConstants.NodesElement);
+            foreach (var node in this.nodes)
+            {
+                writer.WriteStartElement(DgmlConstants.NodeElement);
+                writer.WriteAttributeString(DgmlConstants.IdAttribute, node.Id);
+                WriteCategoryAndValues(writer, node.Category, node.Properties);
+                writer.WriteEndElement();
+            }
+            writer.WriteEndElement();
+
+            writer.WriteStartElement(DgmlConstants.LinksElement);
+            foreach (var link in this.links)
+            {
+                writer.WriteStartElement(DgmlConstants.LinkElement);
+                writer.WriteAttributeString(DgmlConstants.SourceAttribute, link.Source.Id);
+                writer.WriteAttributeString(DgmlConstants.TargetAttribute, link.Target.Id);
+                WriteCategoryAndValues(writer, link.Category, link.Properties);
+                writer.WriteEndElement();
+            }
+            writer.WriteEndElement();
+
+            writer.WriteStartElement(DgmlConstants.CategoriesElement);
+            foreach (var category in this.categories)
+            {
+                writer.WriteStartElement(DgmlConstants.CategoryElement);
+                writer.WriteAttributeString(DgmlConstants.IdAttribute, category.Id);
+                WriteCategoryAndValues(writer, null, category.Properties);
+                writer.WriteEndElement();
+            }
+            writer.WriteEndElement();
+
+            writer.WriteStartElement(DgmlConstants.PropertiesElement);
+            foreach (var property in this.properties)
+            {
+                writer.WriteStartElement(DgmlConstants.PropertyElement);
+                writer.WriteAttributeString(DgmlConstants.IdAttribute, property.Id);
+                writer.WriteAttributeString(DgmlConstants.DataTypeAttribute, property.DataType.FullName);
+                writer.WriteAttributeString(DgmlConstants.LabelAttribute, property.Label);
+                writer.WriteEndElement();
+            }
+            writer.WriteEndElement();
+
+            writer.WriteStartElement(DgmlConstants.StylesElement);
+            foreach (var style in this.styles)
+            {
+                writer.WriteStartElement(DgmlConstants.StyleElement);
+                writer.WriteAttributeString(DgmlConstants.TargetTypeAttribute, style.TargetType.ToString());
+                writer.WriteStartElement(DgmlConstants.ConditionElement);
+                writer.WriteAttributeString(DgmlConstants.ExpressionAttribute, style.Condition);
+                writer.WriteEndElement();
+                foreach (var setter in style.Setters)
+                {
+                    writer.WriteStartElement(DgmlConstants.SetterElement);
+                    writer.WriteAttributeString(DgmlConstants.PropertyAttribute, setter.Property.Id);
+                    writer.WriteAttributeString(DgmlConstants.ValueAttribute, setter.Value);
+                    writer.WriteEndElement();
+                }
+                writer.WriteEndElement();
+            }
+            writer.WriteEndElement();
+
+            writer.WriteEndElement();
+        }
+
+        /// <summary>
+        /// Writes the category, if any, and the values that are set, as attributes named by their property's id.
+        /// </summary>
+        private static void WriteCategoryAndValues(XmlWriter writer, DgmlCategory category, DgmlPropertyValueCollection values)
+        {
+            if (category != null)
+                writer.WriteAttributeString(DgmlConstants.CategoryAttribute, category.Id);
+
+            foreach (var value in values)
+            {
+                if (value.Value != null)
+                    writer.WriteAttributeString(value.Property.Id, value.Value);
+            }
         }
     }
 }
