@@ -2,7 +2,6 @@ namespace FendaVia.Renrivan;
 
 using System;
 
-
 /// <summary>
 /// The MonthlyRecurringPeriod is an recurring period that occurs each specified days in every fixed months at specified times.
 /// </summary>

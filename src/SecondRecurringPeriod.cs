@@ -2,7 +2,6 @@ namespace FendaVia.Renrivan;
 
 using System;
 
-
 /// <summary>
 /// The SecondRecurringPeriod is an recurring period that occurs each specified seconds.
 /// </summary>

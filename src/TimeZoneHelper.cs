@@ -34,15 +34,14 @@ namespace FendaVia.Renrivan
             ValidationHelper.IsNotNull(timeZone, nameof(timeZone));
 
             var wallClock = DateTime.SpecifyKind(local, DateTimeKind.Unspecified);
-            TimeSpan[] offsets;
+            // Offsets are read from UTC instants only: those in force a day before and a day after. Each one whose
+            // instant really has it stands (two for an ambiguous time); none stands for a skipped time, which lies
+            // between the offsets in force before and after the change.
+            var around = new[] { -1, 1 }.Select(days => timeZone.GetUtcOffset(DateTime.SpecifyKind(wallClock.AddDays(days), DateTimeKind.Utc))).ToArray();
+            var offsets = around.Where(offset => timeZone.GetUtcOffset(DateTime.SpecifyKind(wallClock - offset, DateTimeKind.Utc)) == offset).ToArray();
 
-            if (timeZone.IsAmbiguousTime(wallClock))
-                offsets = timeZone.GetAmbiguousTimeOffsets(wallClock);
-            else if (timeZone.IsInvalidTime(wallClock))
-                // A skipped time lies between the offsets in force before and after the change.
-                offsets = new[] { timeZone.GetUtcOffset(wallClock.AddDays(-1)), timeZone.GetUtcOffset(wallClock.AddDays(1)) };
-            else
-                offsets = new[] { timeZone.GetUtcOffset(wallClock) };
+            if (offsets.Length == 0)
+                offsets = around;
 
             // The smaller offset gives the later instant.
             var offset = next ? offsets.Min() : offsets.Max();

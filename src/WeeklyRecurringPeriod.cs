@@ -2,7 +2,6 @@ namespace FendaVia.Renrivan;
 
 using System;
 
-
 /// <summary>
 /// The WeeklyRecurringPeriod is an recurring period that occurs each specified days of the week at specified offsets in every fixed weeks.
 /// </summary>

@@ -2,7 +2,6 @@ namespace FendaVia.Renrivan;
 
 using System;
 
-
 /// <summary>
 /// The YearlyRecurringPeriod is an recurring period that occurs at specified days and times of specified months each year.
 /// </summary>

@@ -51,6 +51,15 @@ public class RecurringPeriodTests
         var halfHour = new MinuteRecurringPeriod(MinuteRecurringPeriodValue.Thirty);
         AssertTriggers(halfHour, Utc(2024, 10, 27, 0, 10), Paris, Utc(2024, 10, 27, 1, 30), Utc(2024, 10, 27, 0));
         AssertTriggers(halfHour, Utc(2024, 10, 27, 1, 40), Paris, Utc(2024, 10, 27, 2), Utc(2024, 10, 27, 0, 30));
+
+        // Europe/Dublin, whose summer time is its standard time: 01:00 local is skipped on 2024-03-31, 01:00 to 02:00 occurs twice on 2024-10-27.
+        var dublin = TimeZoneInfo.FindSystemTimeZoneById("Europe/Dublin");
+        AssertTriggers(new HourRecurringPeriod(HourRecurringPeriodValue.One), Utc(2024, 3, 31, 0, 30), dublin, Utc(2024, 3, 31, 1), Utc(2024, 3, 31, 0));
+        AssertTriggers(halfHour, Utc(2024, 10, 27, 1, 10), dublin, Utc(2024, 10, 27, 1, 30), Utc(2024, 10, 27, 0));
+        Assert.Equal(Utc(2024, 10, 27, 1, 30), new DateTime(2024, 10, 27, 1, 30, 0).ConvertTimeToUtcWithDaylightSavings(dublin, true));
+        Assert.Equal(Utc(2024, 10, 27, 0, 30), new DateTime(2024, 10, 27, 1, 30, 0).ConvertTimeToUtcWithDaylightSavings(dublin, false));
+        var service = new TimeService(dublin);
+        Assert.Equal(Utc(2024, 10, 27, 1, 30), service.ConvertTimeToUtc(service.ConvertTimeToLocal(Utc(2024, 10, 27, 1, 30))));
     }
 
     [Fact]
