@@ -38,12 +38,14 @@ public class LongRunningOperationTests
         {
             CultureInfo.CurrentCulture = french;
             Thread.CurrentPrincipal = principal;
-            operation = manager.Execute(context =>
-            {
-                context.Progress.Report(1, 2, "half");
-                proceed.Wait(TimeSpan.FromSeconds(5));
-                return $"{Thread.CurrentPrincipal?.Identity?.Name} {1.5}";
-            });
+            // Without the flow of the execution context, only the manager's own capture carries the culture and principal.
+            using (ExecutionContext.SuppressFlow())
+                operation = manager.Execute(context =>
+                {
+                    context.Progress.Report(1, 2, "half");
+                    proceed.Wait(TimeSpan.FromSeconds(5));
+                    return $"{Thread.CurrentPrincipal?.Identity?.Name} {1.5}";
+                });
         }
         finally
         {
@@ -274,8 +276,12 @@ public class ScopeTests
 
 public class AsyncAndThreadTests
 {
+    // Keeps posted work and never runs it, as a UI thread that is blocked in the call would.
     private sealed class QueueContext : SynchronizationContext
     {
+        public List<SendOrPostCallback> Posted { get; } = new();
+
+        public override void Post(SendOrPostCallback d, object state) => this.Posted.Add(d);
     }
 
     [Fact]
@@ -306,7 +312,9 @@ public class AsyncAndThreadTests
         CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
         try
         {
-            var results = ParallelHelper.ForEach(Enumerable.Range(0, 50), i => (i + 0.5).ToString());
+            IReadOnlyList<string> results;
+            using (ExecutionContext.SuppressFlow())
+                results = ParallelHelper.ForEach(Enumerable.Range(0, 50), i => (i + 0.5).ToString());
             Assert.Equal(Enumerable.Range(0, 50).Select(i => (i + 0.5).ToString(new CultureInfo("fr-FR"))), results);
             Assert.Equal(new[] { 0, 2, 4 }, ParallelHelper.For(0, 3, i => i * 2));
         }

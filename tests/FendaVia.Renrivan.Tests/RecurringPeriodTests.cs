@@ -207,10 +207,11 @@ public class TimeServiceTests
         Assert.Equal(service.Now, first);
         Assert.Equal(first, manager.WaitChanges(first, TimeSpan.FromMilliseconds(20)));
 
-        var waiter = Task.Run(() => manager.WaitChanges(first, TimeSpan.FromSeconds(10)));
+        var waiter = Task.Run(() => manager.WaitChanges(first, TimeSpan.FromSeconds(60)));
         Thread.Sleep(100);
         service.Now = service.Now.AddSeconds(1);
         manager.NotifyChanges();
+        Assert.True(waiter.Wait(TimeSpan.FromSeconds(10)));
         Assert.Equal(service.Now, waiter.Result);
     }
 
