@@ -38,7 +38,7 @@ namespace FendaVia.Renrivan
             // instant really has it stands (two for an ambiguous time); none stands for a skipped time, which lies
             // between the offsets in force before and after the change.
             var around = new[] { -1, 1 }.Select(days => timeZone.GetUtcOffset(DateTime.SpecifyKind(wallClock.AddDays(days), DateTimeKind.Utc))).ToArray();
-            var offsets = around.Where(offset => timeZone.GetUtcOffset(DateTime.SpecifyKind(wallClock - offset, DateTimeKind.Utc)) == offset).ToArray();
+            var offsets = around.Where(candidate => timeZone.GetUtcOffset(DateTime.SpecifyKind(wallClock - candidate, DateTimeKind.Utc)) == candidate).ToArray();
 
             if (offsets.Length == 0)
                 offsets = around;
