@@ -9,10 +9,9 @@ namespace FendaVia.Renrivan;
 public static class AttributesCache
 {
 	/// <summary>
-	/// Keyed only by element, so the first call fixes the inherit choice for that element. Later
-	/// calls with the other flag get the cached array.
+	/// Keyed by element and inherit choice, so each flag gets its own array.
 	/// </summary>
-	private static readonly ConcurrentDictionary<ICustomAttributeProvider, object[]> Attributes = new();
+	private static readonly ConcurrentDictionary<(ICustomAttributeProvider Element, bool Inherit), object[]> Attributes = new();
 	private static readonly Type ResourceType = typeof(DataAnnotationsResources);
 	private static readonly ResourceManager ResourceManager = new(ResourceType);
 
@@ -66,10 +65,10 @@ public static class AttributesCache
 		{
 			// Cached ValidationAttribute instances are shared, so Translate's changes persist for
 			// every later caller.
-			return Attributes.GetOrAdd(element, e => e.GetCustomAttributes(true));
+			return Attributes.GetOrAdd((element, true), key => key.Element.GetCustomAttributes(true));
 		}
 
-		return Attributes.GetOrAdd(element, e => e.GetCustomAttributes(false));
+		return Attributes.GetOrAdd((element, false), key => key.Element.GetCustomAttributes(false));
 	}
 
 	private static object Translate(object attribute)

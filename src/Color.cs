@@ -190,7 +190,7 @@ namespace FendaVia.Renrivan
         /// <returns><value>true</value> if the specified <see cref="Object" /> is equal to this instance; otherwise, <value>false</value>.</returns>
         public override bool Equals(object? obj)
         {
-            // Alpha is never compared, so FromArgb(0, 10, 20, 30) equals FromRgb(10, 20, 30);
+            // Alpha is compared too, so FromArgb(0, 10, 20, 30) differs from FromRgb(10, 20, 30);
             // GetHashCode must keep reading only the channels compared here.
             if (obj is not Color color)
             {
@@ -212,6 +212,11 @@ namespace FendaVia.Renrivan
                 return false;
             }
 
+            if (this.A != color.A)
+            {
+                return false;
+            }
+
             return true;
         }
 
@@ -221,9 +226,9 @@ namespace FendaVia.Renrivan
         /// <returns>A hash code for this instance, suitable for use in hashing algorithms and data structures like a hash table.</returns>
         public override int GetHashCode()
         {
-            // Reads only R, G and B so that colours equal under Equals hash alike; XOR lets
-            // different colours share a value, e.g. (1, 2, 3) and (0, 0, 0) both give 0.
-            return this.R ^ this.G ^ this.B;
+            // Reads the channels that Equals compares, so that equal colours hash alike; XOR lets
+            // different colours share a value, e.g. (255, 1, 2, 3) and (255, 0, 0, 0) both give 255.
+            return this.A ^ this.R ^ this.G ^ this.B;
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 namespace FendaVia.Renrivan
 {
     using System;
+    using System.Collections.Concurrent;
     using System.Collections.Generic;
     using System.Globalization;
     using System.Linq.Expressions;
@@ -218,11 +219,11 @@ namespace FendaVia.Renrivan
             var b = obj as LocalizableString;
             if (b != null)
             {
-                return Value.Equals(b.Value);
+                return string.Equals(Value, b.Value);
             }
 
             var bAsString = obj as string;
-            return bAsString != null && Value.Equals(bAsString);
+            return bAsString != null && string.Equals(Value, bAsString);
         }
 
         /// <summary>
@@ -231,7 +232,7 @@ namespace FendaVia.Renrivan
         /// </summary>
         public override int GetHashCode()
         {
-            return Value.GetHashCode();
+            return Value?.GetHashCode() ?? 0;
         }
 
         /// <summary>
@@ -277,7 +278,7 @@ namespace FendaVia.Renrivan
         /// </summary>
         private sealed class ResourceLocalizationStringStrategy : ILocalizationStringStrategy
         {
-            private static readonly IDictionary<Type, ResourceManager> resourcesManager = new Dictionary<Type, ResourceManager>();
+            private static readonly IDictionary<Type, ResourceManager> resourcesManager = new ConcurrentDictionary<Type, ResourceManager>();
 
             private readonly Type type;
             private readonly string name;
@@ -296,9 +297,9 @@ namespace FendaVia.Renrivan
                 ValidationHelper.IsNotNull(culture, "culture");
 
                 ResourceManager resourceManager;
-                // The first lookup runs without the lock for types already cached; the second
-                // lookup under the lock keeps two threads from both calling Add for the same type,
-                // which would throw on the duplicate key.
+                // The first lookup runs without the lock for types already cached, which the
+                // concurrent dictionary allows; the second lookup under the lock keeps two threads
+                // from both calling Add for the same type, which would throw on the duplicate key.
                 if (!resourcesManager.TryGetValue(this.type, out resourceManager))
                 {
                     lock (resourcesManager)

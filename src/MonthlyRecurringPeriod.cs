@@ -83,12 +83,14 @@ public sealed class MonthlyRecurringPeriod : RecurringPeriod
         var monthDay = new DateTime(fixedMonth.Year, fixedMonth.Month, day, 0, 0, 0, DateTimeKind.Local);
         var round = monthDay.Add(this.OffsetTime);
 
-        // Once the clamped day is built, AddMonths keeps that day number, again clamped to each
-        // target month; it does not recompute from the configured day.
+        // The day is recomputed from the configured day for each target month, so LastDay comes
+        // back to the month's end after a shorter month.
         while (round <= local) {
             // Each step moves a whole group of months, so triggers stay on the group-start months
             // chosen above.
-            round = round.AddMonths((int)this.Value);
+            fixedMonth = fixedMonth.AddMonths((int)this.Value);
+            day = Math.Min((int)this.offsetDay, DateTime.DaysInMonth(fixedMonth.Year, fixedMonth.Month));
+            round = new DateTime(fixedMonth.Year, fixedMonth.Month, day, 0, 0, 0, DateTimeKind.Local).Add(this.OffsetTime);
         }
 
         return TimeZoneHelper.ConvertTimeToUtcWithDaylightSavings(round, timeZoneInfo, true);
@@ -108,7 +110,9 @@ public sealed class MonthlyRecurringPeriod : RecurringPeriod
 
         while (round >= local) {
             // Walks back whole groups until the trigger is strictly before the reference.
-            round = round.AddMonths(-(int)this.Value);
+            fixedMonth = fixedMonth.AddMonths(-(int)this.Value);
+            day = Math.Min((int)this.offsetDay, DateTime.DaysInMonth(fixedMonth.Year, fixedMonth.Month));
+            round = new DateTime(fixedMonth.Year, fixedMonth.Month, day, 0, 0, 0, DateTimeKind.Local).Add(this.OffsetTime);
         }
 
         return TimeZoneHelper.ConvertTimeToUtcWithDaylightSavings(round, timeZoneInfo, false);

@@ -466,10 +466,10 @@ namespace FendaVia.Renrivan
             if (parameters1.Length != parameters2.Length)
                 return false;
 
-            // The parameter objects are compared by reference, so two indexers match only when
-            // they share the same ParameterInfo instances.
+            // The parameter types are compared, so an indexer redeclared or overridden in a
+            // derived class matches its base version.
             for (int i = 0; i < parameters1.Length; i++)
-                if (ReferenceEquals(parameters1[i], parameters2[i]) == false)
+                if (parameters1[i].ParameterType != parameters2[i].ParameterType)
                     return false;
 
             return true;
@@ -501,7 +501,7 @@ namespace FendaVia.Renrivan
             else if (type.BaseType != null)
             {
                 foreach (var field in fields)
-                    if (results.Any(existingProperty => existingProperty.Name == field.Name) == false)
+                    if (results.Any(existingProperty => existingProperty == field) == false)
                         results.Add(field);
 
                 GetFields(type.BaseType, results);

@@ -22,7 +22,8 @@ namespace FendaVia.Renrivan
             // Every item's interval must have both Start and End, because Value is read on each.
             ValidationHelper.IsNotNull(items, "items");
             ValidationHelper.IsNotNull(intervalSelector, "intervalSelector");
-            ValidationHelper.IsGreaterThan(step, TimeSpan.Zero);
+            // Steps end on whole seconds, so a step shorter than a second would never advance.
+            ValidationHelper.IsGreaterOrEqualThan(step, TimeSpan.FromSeconds(1));
 
             var originalItemIntervals = items.Select(intervalSelector).ToArray();
             // An empty items list throws here, since Min has no elements to compare.

@@ -95,8 +95,8 @@ namespace FendaVia.Renrivan.Collections
 		private static IEnumerable<GraphCycle<TNodeValue, TEdgeValue>> FindCyclesInternal<TNodeValue, TEdgeValue>(IReadOnlyGraph<TNodeValue, TEdgeValue> graph)
 		{
 			var path = new Stack<Node<TNodeValue, TEdgeValue>>();
-			// path holds the current chain of recursion. exploredNodes lets the outer loop skip
-			// nodes already reached from an earlier start node. Both are local to one call, so
+			// path holds the current chain of recursion. exploredNodes lets the search skip
+			// nodes whose successors were already searched. Both are local to one call, so
 			// stopping the enumeration early leaves no state behind.
 			var exploredNodes = new HashSet<Node<TNodeValue, TEdgeValue>>();
 
@@ -116,20 +116,21 @@ namespace FendaVia.Renrivan.Collections
 			
 			foreach (Node<TNodeValue, TEdgeValue> successor in currentNode.Successors)
 			{
-				// A successor already on the path closes a cycle. The GraphCycle constructor
-				// copies the stack, current node first, so later pushes and pops don't alter it.
+				// A successor already on the path closes a cycle of the nodes pushed since it and
+				// itself. The GraphCycle constructor copies them, current node first, so later
+				// pushes and pops don't alter it.
 				if (path.Contains(successor))
 				{
-					yield return new GraphCycle<TNodeValue, TEdgeValue>(path);
+					yield return new GraphCycle<TNodeValue, TEdgeValue>(path.TakeWhile(node => node != successor).Append(successor));
 				}
-				else
+				else if (!exploredNodes.Contains(successor))
 				{
 					foreach (var cycle in FindCycles(successor, exploredNodes, path))
 						yield return cycle;
 				}
 				
-				// The successor is marked only after its subtree is searched. Only the outer loop
-				// consults this set.
+				// The successor is marked only after its subtree is searched, so no subtree is
+				// searched twice.
 				exploredNodes.Add(successor);
 			}
 

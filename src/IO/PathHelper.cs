@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -157,8 +158,9 @@ namespace FendaVia.Renrivan.IO
 
                 WildcardRegex result;
 
-                // Double-checked lookup: the first read takes no lock, and the second read under
-                // the lock keeps two threads from adding the same key.
+                // Double-checked lookup: the first read takes no lock, which the concurrent
+                // dictionary allows, and the second read under the lock keeps two threads from
+                // adding the same key.
                 if (!wildcardRegexCache.TryGetValue(wildcardPattern, out result))
                 {
                     lock (wildcardRegexCache)
@@ -186,7 +188,7 @@ namespace FendaVia.Renrivan.IO
                 return "^(?!.*\\\\)" + wildcardPattern + "$";
             }
 
-            private static readonly IDictionary<string, WildcardRegex> wildcardRegexCache = new Dictionary<string, WildcardRegex>();
+            private static readonly IDictionary<string, WildcardRegex> wildcardRegexCache = new ConcurrentDictionary<string, WildcardRegex>();
             private static readonly RegexOptions defautOptions = RegexOptions.IgnoreCase | RegexOptions.Compiled;
         }
     }

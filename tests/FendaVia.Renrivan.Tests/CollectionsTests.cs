@@ -22,6 +22,9 @@ public class GraphTests
         var cycles = GraphAlgorithms.FindCycles(Build((1, 2), (2, 3), (3, 1), (4, 5)).Graph);
         Assert.NotEmpty(cycles);
         Assert.Equal(new[] { 1, 2, 3 }, cycles[0].Nodes.Select(n => n.Value).OrderBy(v => v));
+
+        var reachedTwice = GraphAlgorithms.FindCycles(Build((1, 2), (1, 3), (2, 4), (3, 4), (4, 5), (5, 4)).Graph);
+        Assert.Equal(new[] { 5, 4 }, Assert.Single(reachedTwice).Nodes.Select(n => n.Value));
     }
 
     [Fact]
@@ -140,6 +143,7 @@ public class IntervalTests
         var instant = TimeSeriesIntervalTimeHelper.Split(new[] { new Item("z", At(1), At(1)) }, i => new IntervalTime(i.Start, i.End), TimeSpan.FromHours(1));
         Assert.Single(instant);
         Assert.Equal(At(1).AddSeconds(1), instant[0].Items[0].Interval.End);
+        Assert.Throws<ArgumentOutOfRangeException>(() => TimeSeriesIntervalTimeHelper.Split(items, i => new IntervalTime(i.Start, i.End), TimeSpan.FromMilliseconds(500)));
     }
 }
 

@@ -16,7 +16,7 @@ public class TextDataTests
     [Fact]
     public void ReadsDelimitedText()
     {
-        var text = "name;when;count;flag\nskipped;;;\nalpha;2024-01-02 03:04;5;1\n\"be;ta\";2024-02-03 04:05;NIL;0\n";
+        var text = "name;when;count;flag\nskipped;;;\nalpha;2024-01-02 03:04;12;1\n\"be;ta\";2024-02-03 04:05;NIL;0\n";
         var settings = new TextDataReaderSettings { FieldSeparator = ";", ContainsHeader = true, StartLine = 1, NullValue = "NIL", DateTimeFormat = "yyyy-MM-dd HH:mm" };
         using var reader = new TextDataReader(new StringReader(text), settings);
 
@@ -24,7 +24,8 @@ public class TextDataTests
         Assert.True(reader.Read());
         Assert.Equal("alpha", reader["name"]);
         Assert.Equal(new DateTime(2024, 1, 2, 3, 4, 0), reader.GetDateTime(reader.GetOrdinal("when")));
-        Assert.Equal(5, reader.GetInt32(2));
+        Assert.Equal(12, reader.GetInt32(2));
+        Assert.Equal(12, reader.GetByte(2));
         Assert.True(reader.GetBoolean(3));
         Assert.Equal(-1, reader.GetOrdinal("unknown"));
         Assert.Throws<ArgumentException>(() => reader["unknown"]);
@@ -269,6 +270,7 @@ public class BytesColorsAndMimeTests
         Assert.Equal(color, Color.FromString(color.ToRgbString()));
         var transparent = Color.FromArgb(0, 1, 2, 3);
         Assert.Equal(transparent, Color.FromString(transparent.ToRgbaString()));
+        Assert.NotEqual(Color.FromRgb(1, 2, 3), transparent);
         Assert.False(Color.IsValid("blue"));
         var error = Assert.Throws<ArgumentException>(() => Color.FromString("blue"));
         Assert.Contains("'blue'", error.Message);

@@ -136,6 +136,24 @@ public class ReflectionHelperTests
         public int[] Values { get; set; }
     }
 
+    public class Counted
+    {
+        private int count;
+
+        public Counted(int count) { this.count = count; }
+
+        public int BaseCount => this.count;
+    }
+
+    public sealed class Recounted : Counted
+    {
+        private int count;
+
+        public Recounted(int baseCount, int count) : base(baseCount) { this.count = count; }
+
+        public int OwnCount => this.count;
+    }
+
     [Fact]
     public void FindsTypesPropertiesDefaultsAndCreatesObjects()
     {
@@ -161,6 +179,8 @@ public class ReflectionHelperTests
         Assert.NotSame(original.Values, clone.Values);
         Assert.Equal(original.Values, clone.Values);
         Assert.Equal("a", clone.Name);
+        var recounted = ReflectionHelper.DeepClone(new Recounted(1, 2));
+        Assert.Equal((1, 2), (recounted.BaseCount, recounted.OwnCount));
     }
 }
 
@@ -213,6 +233,11 @@ public class LocalizableStringTests
         var resource = LocalizableString.FromResource(typeof(CommonResources), "NoElements");
         Assert.Equal("The sequence contains no elements", resource.GetValue(french));
         Assert.Throws<InvalidOperationException>(() => LocalizableString.FromResource(typeof(string), "x").GetValue(french));
+
+        var missing = LocalizableString.FromResource(typeof(CommonResources), "NoSuchEntry");
+        Assert.False(missing == LocalizableString.FromString("plain"));
+        Assert.True(missing == LocalizableString.FromString(null));
+        Assert.Equal(0, missing.GetHashCode());
     }
 }
 

@@ -36,6 +36,8 @@ public class RecurringPeriodTests
         AssertTriggers(new MonthlyRecurringPeriod(MonthlyRecurringPeriodValue.Three, RecurringPeriodDayOffset.Fifteen, TimeSpan.FromHours(6)), Utc(2024, 5, 20), TimeZoneInfo.Utc, Utc(2024, 7, 15, 6), Utc(2024, 4, 15, 6));
         AssertTriggers(new MonthlyRecurringPeriod(MonthlyRecurringPeriodValue.One, RecurringPeriodDayOffset.LastDay, TimeSpan.Zero), Utc(2024, 3, 5), TimeZoneInfo.Utc, Utc(2024, 3, 31), Utc(2024, 2, 29));
         AssertTriggers(new YearlyRecurringPeriod(Month.February, RecurringPeriodDayOffset.LastDay, TimeSpan.FromHours(12)), Utc(2024, 3, 1), TimeZoneInfo.Utc, Utc(2025, 2, 28, 12), Utc(2024, 2, 29, 12));
+        AssertTriggers(new MonthlyRecurringPeriod(MonthlyRecurringPeriodValue.One, RecurringPeriodDayOffset.LastDay, TimeSpan.Zero), Utc(2024, 2, 29, 12), TimeZoneInfo.Utc, Utc(2024, 3, 31), Utc(2024, 2, 29));
+        AssertTriggers(new MonthlyRecurringPeriod(MonthlyRecurringPeriodValue.One, RecurringPeriodDayOffset.LastDay, TimeSpan.Zero), Utc(2024, 4, 5), TimeZoneInfo.Utc, Utc(2024, 4, 30), Utc(2024, 3, 31));
     }
 
     [Fact]

@@ -71,10 +71,15 @@ public class ValidationAttributeTests
         public override bool IsValid(object value) => false;
     }
 
-    private sealed class Cached
+    [System.ComponentModel.DisplayName("cached")]
+    private class Cached
     {
         [DependencyPropertyNotFound, Range(1, 2)]
         public int Value { get; set; }
+    }
+
+    private sealed class DerivedCached : Cached
+    {
     }
 
     [Fact]
@@ -90,6 +95,9 @@ public class ValidationAttributeTests
         Assert.Equal("DependencyPropertyNotFound", named.ErrorMessageResourceName);
         Assert.Equal(typeof(DataAnnotationsResources), named.ErrorMessageResourceType);
         Assert.Null(AttributesCache.Get<RangeAttribute>(property, true).ErrorMessageResourceName);
+
+        Assert.True(AttributesCache.IsDefined(typeof(DerivedCached), typeof(System.ComponentModel.DisplayNameAttribute), true));
+        Assert.False(AttributesCache.IsDefined(typeof(DerivedCached), typeof(System.ComponentModel.DisplayNameAttribute), false));
     }
 
     [Fact]

@@ -264,8 +264,7 @@ namespace FendaVia.Renrivan.Data.Text
             this.CheckCurrentLine();
             this.CheckColumnOrdinal(i);
 
-            // The field is parsed as hexadecimal, so "FF" yields 255 and "10" yields 16.
-            return Convert.ToByte(this.currentLineData[i], 16);
+            return Convert.ToByte(this.currentLineData[i], CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -587,6 +586,10 @@ namespace FendaVia.Renrivan.Data.Text
             }
 
             this.CheckObjectState();
+            if (this.columnNames == null)
+            {
+                throw new InvalidOperationException(TextDataReaderResources.NoHeaderRow);
+            }
 
             // Names are compared with ordinal, case-sensitive equality; the first match wins when
             // the header repeats a name.

@@ -324,12 +324,12 @@ public static class ContractReboot
 		string caller = string.Empty;
 		var frames = new StackTrace().GetFrames();
 		// Scanning starts at frame 3 to skip this method, the generic or plain overload and the
-		// public contract method. It stops at the first frame whose method carries
+		// public contract method. It stops at the first frame whose method lacks
 		// DebuggerNonUserCodeAttribute.
 		for (int i = 3; i < frames.Length && string.IsNullOrEmpty(caller); i++)
 		{
 			var method = frames[i].GetMethod();
-			if (method?.GetCustomAttribute<DebuggerNonUserCodeAttribute>() != null)
+			if (method != null && method.GetCustomAttribute<DebuggerNonUserCodeAttribute>() == null)
 			{
 				// The found caller is added to the message so the failure names the method that
 				// applied the contract.
@@ -350,8 +350,8 @@ public static class ContractReboot
 		// ArgumentException thrown below.
 		var exceptionTypeToDelegate = new Dictionary<Type, Action>
 		{
-			[typeof(ArgumentNullException)] = () => throw (argumentName != null ? new ArgumentNullException(argumentName, message) : new ArgumentNullException(message)),
-			[typeof(ArgumentOutOfRangeException)] = () => throw (argumentName != null ? new ArgumentOutOfRangeException(argumentName, message) : new ArgumentOutOfRangeException(message)),
+			[typeof(ArgumentNullException)] = () => throw (argumentName != null ? new ArgumentNullException(argumentName, message) : new ArgumentNullException(null, message)),
+			[typeof(ArgumentOutOfRangeException)] = () => throw (argumentName != null ? new ArgumentOutOfRangeException(argumentName, message) : new ArgumentOutOfRangeException(null, message)),
 			[typeof(InvalidEnumArgumentException)] = () => throw new InvalidEnumArgumentException(argumentName != null ? $"Argument: {argumentName} - Message : {message}" : message),
 			[typeof(IndexOutOfRangeException)] = () => throw new IndexOutOfRangeException(message),
 			[typeof(InvalidOperationException)] = () => throw new InvalidOperationException(message),
