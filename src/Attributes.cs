@@ -18,14 +18,14 @@ public class Attributes : Dictionary<string, object>
 			throw new KeyNotFoundException("The attribute '" + name + " was not found");
 		}
 
-		object o = this[name];
+		object value = this[name];
 		// A null stored value fails the type test and so is rejected as well.
-		if (!(o is TAttribute))
+		if (!(value is TAttribute))
 		{
-			throw new InvalidOperationException($"The attribute '{name}' of type {o?.GetType()} cannot be cast to type '{typeof(TAttribute)}'");
+			throw new InvalidOperationException($"The attribute '{name}' of type {value?.GetType()} cannot be cast to type '{typeof(TAttribute)}'");
 		}
 
-		return (TAttribute)o;
+		return (TAttribute)value;
 	}
 
 	public bool HasAttribute(string name)

@@ -216,14 +216,14 @@ namespace FendaVia.Renrivan
         /// </summary>
         public override bool Equals(object obj)
         {
-            var b = obj as LocalizableString;
-            if (b != null)
+            var other = obj as LocalizableString;
+            if (other != null)
             {
-                return string.Equals(Value, b.Value);
+                return string.Equals(Value, other.Value);
             }
 
-            var bAsString = obj as string;
-            return bAsString != null && string.Equals(Value, bAsString);
+            var otherString = obj as string;
+            return otherString != null && string.Equals(Value, otherString);
         }
 
         /// <summary>
@@ -278,7 +278,7 @@ namespace FendaVia.Renrivan
         /// </summary>
         private sealed class ResourceLocalizationStringStrategy : ILocalizationStringStrategy
         {
-            private static readonly IDictionary<Type, ResourceManager> resourcesManager = new ConcurrentDictionary<Type, ResourceManager>();
+            private static readonly IDictionary<Type, ResourceManager> resourceManagers = new ConcurrentDictionary<Type, ResourceManager>();
 
             private readonly Type type;
             private readonly string name;
@@ -300,11 +300,11 @@ namespace FendaVia.Renrivan
                 // The first lookup runs without the lock for types already cached, which the
                 // concurrent dictionary allows; the second lookup under the lock keeps two threads
                 // from both calling Add for the same type, which would throw on the duplicate key.
-                if (!resourcesManager.TryGetValue(this.type, out resourceManager))
+                if (!resourceManagers.TryGetValue(this.type, out resourceManager))
                 {
-                    lock (resourcesManager)
+                    lock (resourceManagers)
                     {
-                        if (!resourcesManager.TryGetValue(this.type, out resourceManager))
+                        if (!resourceManagers.TryGetValue(this.type, out resourceManager))
                         {
                             // Generated resource classes expose a static ResourceManager property
                             // that may be internal, so NonPublic is included.
@@ -314,7 +314,7 @@ namespace FendaVia.Renrivan
                                 throw new InvalidOperationException(StringHelper.FormatCurrentCulture(CommonResources.ResourceManagerPropertyNotFound, this.type.FullName));
                             }
                             resourceManager = (ResourceManager)resourceManagerProperty.GetValue(null);
-                            resourcesManager.Add(this.type, resourceManager);
+                            resourceManagers.Add(this.type, resourceManager);
                         }
                     }
                 }

@@ -169,16 +169,16 @@ namespace FendaVia.Renrivan
             if (sorted.Length==0)
                 throw new ArgumentException(StringHelper.FormatCurrentUICulture(CommonResources.NoInputsPercentileValues, "GetPercentileValue"), "inputs");
 
-            int iCount=sorted.Length;
+            int count=sorted.Length;
             // This is a nearest-rank percentile. For 10 values and a percent of 0.25, the rank is
             // ceil(2.5) = 3, which returns sorted[2].
-            double rank=Math.Ceiling(percent*iCount);
+            double rank=Math.Ceiling(percent*count);
 
             // A rank of 0 (percent 0) or 1 both map to the smallest value.
             if (rank<=1)
                 return sorted[0];
-            if (rank==iCount)
-                return sorted[iCount-1];
+            if (rank==count)
+                return sorted[count-1];
             return sorted[(int)rank-1];
         }
     }

@@ -35,10 +35,10 @@ namespace FendaVia.Renrivan
             // that zero-length data is still returned.
             if (startOfInterval.Equals(endOfInterval))
             {
-                var mergedIntervalTimes = new IntervalTime(startOfInterval, endOfInterval.AddSeconds(1));
+                var mergedIntervalTime = new IntervalTime(startOfInterval, endOfInterval.AddSeconds(1));
                 var finiteIntervalTime = new FiniteIntervalTime(startOfInterval, endOfInterval.AddSeconds(1));
                 var groupItems = items.Select(item => new IntervalTimeGroupItem<T>(item, finiteIntervalTime));
-                result.Add(new IntervalTimeGroupItems<T>(mergedIntervalTimes, groupItems.ToArray()));
+                result.Add(new IntervalTimeGroupItems<T>(mergedIntervalTime, groupItems.ToArray()));
                 return result;
             }
 

@@ -85,7 +85,7 @@ namespace FendaVia.Renrivan.Collections
 			IList<GraphExplorationStep<TNodeValue>> explorationsSteps = new List<GraphExplorationStep<TNodeValue>>();
 			// Groups are ordered by step number. Within a step, values keep the order in which
 			// their nodes were first reached.
-			foreach (IGrouping<int, TNodeValue> values in nodeStepsNumber.GroupBy(step => step.StepNumber, step => step.Node.Value).OrderBy(step => step.Key))
+			foreach (IGrouping<int, TNodeValue> values in nodeStepsNumber.GroupBy(step => step.StepNumber, step => step.Node.Value).OrderBy(group => group.Key))
 			{
 				explorationsSteps.Add(new GraphExplorationStep<TNodeValue>(values));
 			}

@@ -22,8 +22,8 @@ namespace FendaVia.Renrivan.Collections
 		/// </summary>
 		private readonly IList<Node<TNodeValue, TEdgeValue>> predecessorsList;
 		private readonly ReadOnlyCollection<Node<TNodeValue, TEdgeValue>> predecessors;
-		private readonly IList<Edge<TNodeValue, TEdgeValue>> predecessorEdges;
-		private readonly ReadOnlyCollection<Edge<TNodeValue, TEdgeValue>> predecessorEdgesCollection;
+		private readonly IList<Edge<TNodeValue, TEdgeValue>> predecessorEdgesList;
+		private readonly ReadOnlyCollection<Edge<TNodeValue, TEdgeValue>> predecessorEdges;
 
 		private readonly IList<Node<TNodeValue, TEdgeValue>> successorsList;
 		private readonly ReadOnlyCollection<Node<TNodeValue, TEdgeValue>> successors;
@@ -38,8 +38,8 @@ namespace FendaVia.Renrivan.Collections
 			this.value = value;
 			this.predecessorsList = new List<Node<TNodeValue, TEdgeValue>>();
 			this.predecessors = new ReadOnlyCollection<Node<TNodeValue, TEdgeValue>>(this.predecessorsList);
-			this.predecessorEdges = new List<Edge<TNodeValue, TEdgeValue>>();
-			this.predecessorEdgesCollection = new ReadOnlyCollection<Edge<TNodeValue, TEdgeValue>>(this.predecessorEdges);
+			this.predecessorEdgesList = new List<Edge<TNodeValue, TEdgeValue>>();
+			this.predecessorEdges = new ReadOnlyCollection<Edge<TNodeValue, TEdgeValue>>(this.predecessorEdgesList);
 
 			this.successorsList = new List<Node<TNodeValue, TEdgeValue>>();
 			this.successors = new ReadOnlyCollection<Node<TNodeValue, TEdgeValue>>(this.successorsList);
@@ -68,7 +68,7 @@ namespace FendaVia.Renrivan.Collections
 		[SuppressMessage("Microsoft.Usage", "CA2227:CollectionPropertiesShouldBeReadOnly", Justification = Any.CaFinalReason)]
 		public ReadOnlyCollection<Edge<TNodeValue, TEdgeValue>> PredecessorEdges
 		{
-			get { return this.predecessorEdgesCollection; }
+			get { return this.predecessorEdges; }
 		}
 
 		/// <summary>
@@ -134,7 +134,7 @@ namespace FendaVia.Renrivan.Collections
 		internal void AddPredecessor(Edge<TNodeValue, TEdgeValue> edge)
 		{
 			ValidationHelper.IsNotNull(edge, "edge");
-			this.predecessorEdges.Add(edge);
+			this.predecessorEdgesList.Add(edge);
 			this.predecessorsList.Add(edge.Predecessor);
 		}
 	}

@@ -506,8 +506,8 @@ namespace FendaVia.Renrivan.Collections
 
 		private int Find(long ticks)
 		{
-			int index;
-			int num;
+			int comparison;
+			int middle;
 			int left = 0;
 			int right = values.Count - 1;
 
@@ -515,18 +515,18 @@ namespace FendaVia.Renrivan.Collections
 			{
 				// Adding half the distance to left avoids the int overflow that left + right could
 				// reach.
-				num = left + ((right - left) >> 1);
-				index = this.values[num].Ticks.CompareTo(ticks);
-				if (index == 0)
-					return num;
-				if (index < 0)
+				middle = left + ((right - left) >> 1);
+				comparison = this.values[middle].Ticks.CompareTo(ticks);
+				if (comparison == 0)
+					return middle;
+				if (comparison < 0)
 				{
-					left = num + 1;
+					left = middle + 1;
 					continue;
 				}
 				else
 				{
-					right = num - 1;
+					right = middle - 1;
 				}
 			}
 			// Always negative here: the complement of the insertion point. Example: for ticks 10,

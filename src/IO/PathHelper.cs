@@ -147,7 +147,7 @@ namespace FendaVia.Renrivan.IO
         private sealed class WildcardRegex : Regex
         {
             private WildcardRegex(string pattern)
-                : base(pattern, defautOptions)
+                : base(pattern, defaultOptions)
             {
                 ValidationHelper.IsNotNullOrWhiteSpace(pattern, "pattern");
             }
@@ -189,7 +189,7 @@ namespace FendaVia.Renrivan.IO
             }
 
             private static readonly IDictionary<string, WildcardRegex> wildcardRegexCache = new ConcurrentDictionary<string, WildcardRegex>();
-            private static readonly RegexOptions defautOptions = RegexOptions.IgnoreCase | RegexOptions.Compiled;
+            private static readonly RegexOptions defaultOptions = RegexOptions.IgnoreCase | RegexOptions.Compiled;
         }
     }
 }

@@ -87,15 +87,15 @@ namespace FendaVia.Renrivan.Json
                     return Read(ref reader, null, options);
                         
                 case JsonTokenType.StartArray:
-                    var arr = new List<object>();
+                    var list = new List<object>();
                     // Each array element is read recursively, so arrays may hold objects and
                     // further arrays.
                     while (reader.Read() && reader.TokenType != JsonTokenType.EndArray)
                     {
-                        arr.Add(ExtractValue(ref reader, options));
+                        list.Add(ExtractValue(ref reader, options));
                     }
 
-                    return arr;
+                    return list;
 
                 default:
                     throw new JsonException($"'{reader.TokenType}' is not supported");
