@@ -8,7 +8,7 @@ public static class AsyncHelper
 	/// Uses the default thread pool scheduler so the delegate does not run on the caller's
 	/// synchronization context.
 	/// </summary>
-	private static readonly TaskFactory TaskFactoryWithContext = new(
+	private static readonly TaskFactory DefaultSchedulerTaskFactory = new(
 		CancellationToken.None,
 		TaskCreationOptions.None,
 		TaskContinuationOptions.None,
@@ -22,17 +22,13 @@ public static class AsyncHelper
 		// without a synchronization context, the task is awaited directly
 		if (oldContext is null)
 		{
-			var result = func().GetAwaiter();
-			result.GetResult();
+			func().GetAwaiter().GetResult();
 			return;
 		}
 
 		// Starting on the pool keeps continuations away from the captured context, which the
 		// blocking wait below would otherwise hold.
-		var task = TaskFactoryWithContext.StartNew(func);
-		var unwrappedTask = task.Unwrap();
-		var awaiter = unwrappedTask.GetAwaiter();
-		awaiter.GetResult();
+		DefaultSchedulerTaskFactory.StartNew(func).Unwrap().GetAwaiter().GetResult();
 	}
 
 	public static TResult RunSynchronously<TResult>(Func<Task<TResult>> func)
@@ -43,13 +39,9 @@ public static class AsyncHelper
 		// without a synchronization context, the task is awaited directly
 		if (oldContext is null)
 		{
-			var result = func().GetAwaiter();
-			return result.GetResult();
+			return func().GetAwaiter().GetResult();
 		}
 
-		var task = TaskFactoryWithContext.StartNew(func);
-		var unwrappedTask = task.Unwrap();
-		var awaiter = unwrappedTask.GetAwaiter();
-		return awaiter.GetResult();
+		return DefaultSchedulerTaskFactory.StartNew(func).Unwrap().GetAwaiter().GetResult();
 	}
 }

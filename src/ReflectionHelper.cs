@@ -22,7 +22,7 @@ namespace FendaVia.Renrivan
             new ConcurrentDictionary<Type, IList<FieldInfo>>();
 
         private static readonly MethodInfo GetDefaultValueGenericMethod = typeof (ReflectionHelper)
-            .GetMethod("GetDefaultValueGeneric", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.InvokeMethod);
+            .GetMethod(nameof(GetDefaultValueGeneric), BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.InvokeMethod);
 
         private static readonly ConcurrentDictionary<Type, ConcurrentDictionary<string, PropertyInfo>>
             GetPropertyFromDataMemberNameDictionary = new ConcurrentDictionary<Type, ConcurrentDictionary<string, PropertyInfo>>();
@@ -407,12 +407,7 @@ namespace FendaVia.Renrivan
             if (memberExpression == null)
                 return null;
 
-            var propertyInfo = memberExpression.Member as PropertyInfo;
-
-            if (propertyInfo == null)
-                return null;
-
-            return propertyInfo;
+            return memberExpression.Member as PropertyInfo;
         }
 
         private static IList<PropertyInfo> GetPropertiesInternal(Type type)
@@ -460,16 +455,16 @@ namespace FendaVia.Renrivan
             if (first.Name != second.Name)
                 return false;
 
-            var parameters1 = first.GetIndexParameters();
-            var parameters2 = second.GetIndexParameters();
+            var firstParameters = first.GetIndexParameters();
+            var secondParameters = second.GetIndexParameters();
 
-            if (parameters1.Length != parameters2.Length)
+            if (firstParameters.Length != secondParameters.Length)
                 return false;
 
             // The parameter types are compared, so an indexer redeclared or overridden in a
             // derived class matches its base version.
-            for (int i = 0; i < parameters1.Length; i++)
-                if (parameters1[i].ParameterType != parameters2[i].ParameterType)
+            for (int i = 0; i < firstParameters.Length; i++)
+                if (firstParameters[i].ParameterType != secondParameters[i].ParameterType)
                     return false;
 
             return true;
@@ -501,7 +496,7 @@ namespace FendaVia.Renrivan
             else if (type.BaseType != null)
             {
                 foreach (var field in fields)
-                    if (results.Any(existingProperty => existingProperty == field) == false)
+                    if (results.Any(existingField => existingField == field) == false)
                         results.Add(field);
 
                 GetFields(type.BaseType, results);

@@ -128,8 +128,7 @@ namespace FendaVia.Renrivan
             char character = char.ToLower(@string[0], CultureInfo.CurrentCulture);
             // Only the first char changes; a string that starts with a surrogate pair is left with
             // that pair unchanged.
-            string lowerString = character + @string.Remove(0, 1);
-            return lowerString;
+            return character + @string.Remove(0, 1);
         }
 
         /// <summary>
@@ -143,8 +142,7 @@ namespace FendaVia.Renrivan
             ValidationHelper.IsNotEmpty(@string, "string");
 
             char character = char.ToUpper(@string[0], CultureInfo.CurrentCulture);
-            string upperString = character + @string.Remove(0, 1);
-            return upperString;
+            return character + @string.Remove(0, 1);
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Diagnostics.Contracts;
 using System.IO;
 using System.Linq.Expressions;
+using System.Net;
 
 using Guard = Dawn.Guard;
 
@@ -551,7 +552,7 @@ namespace FendaVia.Renrivan
         {
             // Port 0 is accepted along with the full range up to 65535, inclusive at both ends.
             Guard.Argument(port, argument)
-                .Require<ArgumentOutOfRangeException>(port >= 0 && port <= 65535,
+                .Require<ArgumentOutOfRangeException>(port >= IPEndPoint.MinPort && port <= IPEndPoint.MaxPort,
                     i => "port >= 0 && port <= 65535");
         }
 

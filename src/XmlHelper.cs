@@ -64,7 +64,7 @@ namespace FendaVia.Renrivan
                 #region Configuration
                 XmlReaderSettings settings = new XmlReaderSettings();
                 // A null target namespace makes the schema's own targetNamespace the one used.
-                settings.Schemas.Add((string)null, schemaReader);
+                settings.Schemas.Add(null, schemaReader);
                 // Warnings are collected as well as errors, and identity constraints such as key
                 // and unique are enforced.
                 settings.ValidationFlags = XmlSchemaValidationFlags.ReportValidationWarnings |

@@ -41,10 +41,8 @@ namespace FendaVia.Renrivan.DataAnnotations
                 return false;
             }
 
-            IPAddress temp;
-
             // Either an IPv4 or an IPv6 address is accepted.
-            return IPAddress.TryParse(address, out temp);
+            return IPAddress.TryParse(address, out _);
         }
     }
 }

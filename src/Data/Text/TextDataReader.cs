@@ -775,7 +775,7 @@ namespace FendaVia.Renrivan.Data.Text
                     result.Add(line.Substring(currentIndex, end - currentIndex).Trim().Replace("\"\"", "\""));
                     // Moves past the closing quote, so the next step sees the separator that
                     // follows it.
-                    currentIndex = end = end + 1;
+                    currentIndex = end + 1;
                 }
 
                 // Then, check if string has a separator.

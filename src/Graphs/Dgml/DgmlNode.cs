@@ -1,5 +1,3 @@
-using System.Diagnostics;
-
 namespace FendaVia.Renrivan.Graphs.Dgml
 {
     using System;
@@ -118,7 +116,7 @@ namespace FendaVia.Renrivan.Graphs.Dgml
                 // Parsing needs the stored text to be a DgmlGroup name, as written by the setter.
                 // Any other text throws.
                 return this.group.Value == null
-                           ? (DgmlGroup?)null
+                           ? null
                            : (DgmlGroup)Enum.Parse(typeof(DgmlGroup), this.group.Value);
             }
             set

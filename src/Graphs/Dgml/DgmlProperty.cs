@@ -1,5 +1,3 @@
-using System;
-
 namespace FendaVia.Renrivan.Graphs.Dgml
 {
     using System;

@@ -350,17 +350,17 @@ public static class ContractReboot
 		// ArgumentException thrown below.
 		var exceptionTypeToDelegate = new Dictionary<Type, Action>
 		{
-			[typeof(ArgumentNullException)] = () => throw (argumentName != null ? new ArgumentNullException(argumentName, message) : new ArgumentNullException(null, message)),
-			[typeof(ArgumentOutOfRangeException)] = () => throw (argumentName != null ? new ArgumentOutOfRangeException(argumentName, message) : new ArgumentOutOfRangeException(null, message)),
+			[typeof(ArgumentNullException)] = () => throw new ArgumentNullException(argumentName, message),
+			[typeof(ArgumentOutOfRangeException)] = () => throw new ArgumentOutOfRangeException(argumentName, message),
 			[typeof(InvalidEnumArgumentException)] = () => throw new InvalidEnumArgumentException(argumentName != null ? $"Argument: {argumentName} - Message : {message}" : message),
 			[typeof(IndexOutOfRangeException)] = () => throw new IndexOutOfRangeException(message),
 			[typeof(InvalidOperationException)] = () => throw new InvalidOperationException(message),
 		};
 
-		if (exceptionTypeToDelegate.TryGetValue(exceptionType, out var func))
+		if (exceptionTypeToDelegate.TryGetValue(exceptionType, out var throwException))
 		{
 			// Every delegate throws, so a match never reaches the throw that follows.
-			func();
+			throwException();
 		}
 
 		// The ArgumentException constructor takes the message before the argument name, unlike
