@@ -64,9 +64,9 @@ namespace FendaVia.Renrivan.Collections
             }
 
             // Enumerates a snapshot of live items, which also prunes dead entries.
-            foreach (var reference in this)
+            foreach (var element in this)
             {
-                if (object.Equals(item, reference))
+                if (object.Equals(item, element))
                 {
                     return true;
                 }

@@ -860,25 +860,25 @@ namespace FendaVia.Renrivan.Data.Text
             // Returns the index of the next separator character, or the line length when none
             // remains.
             var position = startPosition;
-            var found = true;
+            var searching = true;
 
-            while (found)
+            while (searching)
             {
                 if (position >= line.Length)
                 {
-                    found = false;
+                    searching = false;
                 }
 
-                if (found)
+                if (searching)
                 {
                     // The character is compared as a one-character string, so only the first
                     // character of the separator can match it.
                     if (Convert.ToString(line[position], CultureInfo.InvariantCulture).Equals(this.fieldSeparator[0]))
                     {
-                        found = false;
+                        searching = false;
                     }
 
-                    if (found)
+                    if (searching)
                     {
                         position++;
                     }
@@ -899,15 +899,15 @@ namespace FendaVia.Renrivan.Data.Text
             // Stops at the last character of the line at most, so a missing closing quote ends the
             // field there.
             var position = startPosition;
-            var found = true;
-            while (found)
+            var searching = true;
+            while (searching)
             {
                 if (position >= line.Length - 1)
                 {
-                    found = false;
+                    searching = false;
                 }
 
-                if (found)
+                if (searching)
                 {
                     // A doubled quote is escaped content and is stepped over whole.
                     if (line[position] == '"' && this.GetNextCharacter(line, position) == '"')
@@ -919,10 +919,10 @@ namespace FendaVia.Renrivan.Data.Text
 
                     if (line[position] == '"' && this.GetNextCharacter(line, position) != '"')
                     {
-                        found = false;
+                        searching = false;
                     }
 
-                    if (found)
+                    if (searching)
                     {
                         position = position + 1;
                     }
