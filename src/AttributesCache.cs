@@ -61,14 +61,9 @@ public static class AttributesCache
 
 	private static object[] GetAllInternal(ICustomAttributeProvider element, bool inherit)
 	{
-		if (inherit)
-		{
-			// Cached ValidationAttribute instances are shared, so Translate's changes persist for
-			// every later caller.
-			return Attributes.GetOrAdd((element, true), key => key.Element.GetCustomAttributes(true));
-		}
-
-		return Attributes.GetOrAdd((element, false), key => key.Element.GetCustomAttributes(false));
+		// Cached ValidationAttribute instances are shared, so Translate's changes persist for
+		// every later caller.
+		return Attributes.GetOrAdd((element, inherit), key => key.Element.GetCustomAttributes(key.Inherit));
 	}
 
 	private static object Translate(object attribute)
