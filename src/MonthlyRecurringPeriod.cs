@@ -77,11 +77,7 @@ public sealed class MonthlyRecurringPeriod : RecurringPeriod
         // so May gives (5 - 1) % 3 = 1 and moves back to April.
         var month = (local.Month - 1) % (int)this.Value;
         var fixedMonth = local.AddMonths(-month);
-        // Clamps the day to the month's length, so day 31 in a 30-day month becomes the 30th, and
-        // LastDay takes the month's own last day when its value exceeds every month length.
-        var day = Math.Min((int)this.offsetDay, DateTime.DaysInMonth(fixedMonth.Year, fixedMonth.Month));
-        var monthDay = new DateTime(fixedMonth.Year, fixedMonth.Month, day, 0, 0, 0, DateTimeKind.Local);
-        var round = monthDay.Add(this.OffsetTime);
+        var round = this.GetTrigger(fixedMonth);
 
         // The day is recomputed from the configured day for each target month, so LastDay comes
         // back to the month's end after a shorter month.
@@ -89,8 +85,7 @@ public sealed class MonthlyRecurringPeriod : RecurringPeriod
             // Each step moves a whole group of months, so triggers stay on the group-start months
             // chosen above.
             fixedMonth = fixedMonth.AddMonths((int)this.Value);
-            day = Math.Min((int)this.offsetDay, DateTime.DaysInMonth(fixedMonth.Year, fixedMonth.Month));
-            round = new DateTime(fixedMonth.Year, fixedMonth.Month, day, 0, 0, 0, DateTimeKind.Local).Add(this.OffsetTime);
+            round = this.GetTrigger(fixedMonth);
         }
 
         return TimeZoneHelper.ConvertTimeToUtcWithDaylightSavings(round, timeZoneInfo, true);
@@ -104,17 +99,22 @@ public sealed class MonthlyRecurringPeriod : RecurringPeriod
         var local = TimeZoneHelper.ConvertTimeFromUtcToLocal(date, timeZoneInfo);
         var month = (local.Month - 1) % (int)this.Value;
         var fixedMonth = local.AddMonths(-month);
-        var day = Math.Min((int)this.offsetDay, DateTime.DaysInMonth(fixedMonth.Year, fixedMonth.Month));
-        var monthDay = new DateTime(fixedMonth.Year, fixedMonth.Month, day, 0, 0, 0, DateTimeKind.Local);
-        var round = monthDay.Add(this.OffsetTime);
+        var round = this.GetTrigger(fixedMonth);
 
         while (round >= local) {
             // Walks back whole groups until the trigger is strictly before the reference.
             fixedMonth = fixedMonth.AddMonths(-(int)this.Value);
-            day = Math.Min((int)this.offsetDay, DateTime.DaysInMonth(fixedMonth.Year, fixedMonth.Month));
-            round = new DateTime(fixedMonth.Year, fixedMonth.Month, day, 0, 0, 0, DateTimeKind.Local).Add(this.OffsetTime);
+            round = this.GetTrigger(fixedMonth);
         }
 
         return TimeZoneHelper.ConvertTimeToUtcWithDaylightSavings(round, timeZoneInfo, false);
+    }
+
+    private DateTime GetTrigger(DateTime month) {
+        // Clamps the day to the month's length, so day 31 in a 30-day month becomes the 30th, and
+        // LastDay takes the month's own last day when its value exceeds every month length.
+        var day = Math.Min((int)this.offsetDay, DateTime.DaysInMonth(month.Year, month.Month));
+        var monthDay = new DateTime(month.Year, month.Month, day, 0, 0, 0, DateTimeKind.Local);
+        return monthDay.Add(this.OffsetTime);
     }
 }
